@@ -1,0 +1,172 @@
+using UnityEngine; 
+using UnityEngine.UI;
+using UnityEngine.AI;
+using System.Collections;
+
+namespace FENRARA 
+{
+	/// <summary>
+	/// Chases the current player controller by turning the NavMeshAgent's desired velocity into
+	/// StatesManager input. Die hands the body over to the ragdoll.
+	/// </summary>
+	[RequireComponent (typeof (NavMeshAgent))]
+	public class EnemyAIController : MonoBehaviour, IKillable {
+		public delegate void EnemyDeath();
+		public static event EnemyDeath OnEnemyDeath;
+		public bool canFly;
+
+
+		public  Slider enemyHealthSlider;
+		public ParticleSystem deathEffectt;
+		public  AudioClip deathSound;
+		public GameObject effect;
+
+		public float stoppingDistance;
+		public float value;
+		public float value1;
+		public StatesManager states;
+
+		static EnemyAIController _instance;
+
+		[HideInInspector]
+		public NavMeshAgent nav;
+		float delta;
+
+		public Transform target;
+		public float attackRange;
+		float distance;
+
+		Transform shoulder;
+
+		void Start()
+		{
+			states.Init();
+			nav = GetComponent<NavMeshAgent>();
+			nav.stoppingDistance = stoppingDistance;
+			nav.speed = 1;
+			states.animHook.disable_m_hand = true;
+			states.animHook.disable_o_hand = true;
+			shoulder = states.anim.GetBoneTransform(HumanBodyBones.RightShoulder).transform;
+			if(canFly){
+				states.curState = CharStates.flying;
+				states.states.isFlying = true;
+				// Flying enemies hover 4.5 units above the NavMesh surface.
+				nav.baseOffset = 4.5f;
+			
+			}
+
+			if (!canFly) {
+				StartCoroutine (GetParticle ());
+			}
+				
+			if (deathEffectt != null) {
+				deathEffectt.Stop ();
+			}
+		}
+
+		/// <summary>
+		/// After a 0.5 s delay, the death effect is replaced by the ParticleSystem on the first
+		/// child of the first child. Until then, any inspector value is used.
+		/// </summary>
+		IEnumerator GetParticle(){
+			yield return new WaitForSeconds (0.5f);
+			effect = transform.GetChild (0).gameObject.transform.GetChild(0).gameObject;
+			deathEffectt = effect.GetComponent<ParticleSystem>();
+		}
+		public static EnemyAIController Instance
+		{
+			get { 
+				return _instance; 
+			}
+		}
+
+		void Update()
+		{
+			// Refreshed every frame, so switching controllers retargets enemies at once.
+			target = Character.Instance.currentController.transform;
+			if (states.states.isDead) {
+				return;
+			}
+			distance = Vector3.Distance (target.position, transform.position);
+		
+			delta = Time.deltaTime;
+			states.Tick (delta);
+
+			// Outside attackRange no new input is written, so the previous inp values stay as they
+			// were.
+			if (target && distance <= attackRange) {
+				nav.SetDestination (target.position);
+				Vector3 dir = nav.desiredVelocity.normalized;
+
+				states.inp.moveDirection = dir;
+
+
+				ConvertInput ();
+
+				Vector3 t1 = (target.position - transform.position);
+				// Aim and fire start inside stoppingDistance + 1. For example, a stopping distance
+				// of 3 means shooting begins at 4 units.
+				states.states.isAiming = t1.magnitude <= nav.stoppingDistance + 1;
+				states.states.isShooting = states.states.isAiming;
+
+				if (states.states.isAiming) {
+					states.inp.rotateDirection = t1;
+					// Offsets the aim point from the target's pivot: value up and value1 along
+					// world right.
+					states.inp.aimPosition = target.position + Vector3.up * value+Vector3.right*value1;
+				}
+			}
+		}
+
+		void ConvertInput()
+		{
+			Vector3 localDir = transform.TransformDirection (nav.desiredVelocity.normalized);
+			states.inp.horizontal = localDir.x;
+			states.inp.vertical =  localDir.z;
+			// The sum of the absolute components is capped at 1. For example, 0.6 and 0.8 give
+			// 1.4, which becomes 1.
+			states.inp.moveAmount = Mathf.Clamp01 (Mathf.Abs (localDir.x) + Mathf.Abs (localDir.z));
+		}
+
+		void FixedUpdate()
+		{
+			if (states.states.isDead) {
+				return;
+			}
+			delta = Time.fixedDeltaTime;
+			states.FixedTick (delta);
+		}
+
+		public void Die()
+		{
+			// isDead is set first so Update and FixedUpdate stop ticking before the animator and
+			// agent are switched off.
+			states.states.isDead = true;
+			states.anim.enabled = false;
+			nav.enabled = false;
+			states.EnableRagdoll ();
+			GetComponent<bl_MiniMapItem> ().DestroyItem (false);
+			if (OnEnemyDeath != null) {
+				OnEnemyDeath ();
+			}
+			if (!canFly &&  deathEffectt.isPlaying) {
+				deathEffectt.Stop ();
+			}
+
+			deathEffectt.Play ();
+
+			// The weapon is detached and gets a Rigidbody with upward velocity and spin, plus a
+			// collider on its mesh, so it drops as a loose prop.
+			Transform w1 = states.weaponManager.curWeapon.wHook.transform;
+			if (w1 != null) {
+				w1.parent = null;
+				Rigidbody wr1 = w1.gameObject.AddComponent<Rigidbody> ();
+				wr1.angularVelocity = w1.transform.right * 20;
+				wr1.velocity = Vector3.up;
+				w1.gameObject.GetComponent<WeaponHook> ().laserPoint.gameObject.SetActive (false);
+				w1.GetComponentInChildren<MeshRenderer> ().gameObject.AddComponent<BoxCollider> ();
+			}
+
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+public class RandomPosition : MonoBehaviour
+{
+	public float radius;
+
+	private Vector3 pos;
+
+	public Mesh meshDraw;
+
+	private void Start()
+	{
+		base.InvokeRepeating("ApplyRandomPosition", 1f, 1f);
+	}
+
+	/// <summary>
+	/// Offsets a point from this object by up to radius, once per second after a one-second delay.
+	/// Only the gizmos read it.
+	/// </summary>
+	private void ApplyRandomPosition()
+	{
+		Vector3 a = UnityEngine.Random.insideUnitCircle * this.radius;
+		a.y = 0f;
+		this.pos = a + base.transform.position;
+	}
+
+	private void OnDrawGizmos()
+	{
+		Gizmos.DrawWireSphere(this.pos, 1f);
+		Gizmos.DrawWireMesh(this.meshDraw, base.transform.position, Quaternion.identity, Vector3.one * 10f);
+		Gizmos.DrawLine(base.transform.position, this.pos);
+	}
+}
