@@ -1,0 +1,11 @@
+namespace FENRARA
+{
+    public enum CharStates
+    {
+        normal,
+        onAir,
+        cover,
+        Vaulting,
+        flying
+    }
+}

@@ -1,0 +1,4 @@
+public static class Statics
+{
+    public const string player = "Player";
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The loop in which the camera follows its target.
+/// </summary>
+public enum UpdateType
+{
+    Update,
+    FixedUpdate,
+    LateUpdate
+}
