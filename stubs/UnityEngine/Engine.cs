@@ -12,6 +12,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        /// <summary>Every live object, active or not, in creation order.</summary>
+        public static IReadOnlyList<GameObject> Objects => objects;
         internal static readonly HashSet<GameObject> keep = new HashSet<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -186,7 +188,8 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 foreach (var child in g.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (var c in g.components.ToList()) DestroyNow(c);
+                foreach (var c in g.components.Where(c => !(c is Transform)).ToList()) DestroyNow(c);
+                g.transform.destroyed = true;
                 g.transform.parent?.children.Remove(g.transform);
                 objects.Remove(g);
                 keep.Remove(g);
@@ -198,7 +201,6 @@ namespace UnityEngine
                     if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnDisable");
                     Send(b, "OnDestroy");
                 }
-                if (c is Transform && !c.gameObject.destroyed) { DestroyNow(c.gameObject); return; }
                 c.gameObject.components.Remove(c);
             }
             o.destroyed = true;
