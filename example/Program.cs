@@ -43,7 +43,7 @@ public static class Program
         {
             case "press":
                 Input.Press(arg);
-                Engine.Frame();
+                Frame();
                 return "ok";
             case "hold":
                 int cut = arg.LastIndexOf(' ');
@@ -56,7 +56,7 @@ public static class Program
                 var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg && b.enabled && UnderCanvas(b.transform));
                 if (button == null) return "no active button " + arg;
                 button.onClick.Invoke();
-                Engine.Frame();
+                Frame();
                 return "ok";
             case "wait":
                 if (!float.TryParse(arg, out float seconds)) return "usage: wait SECONDS";
@@ -69,6 +69,14 @@ public static class Program
             default:
                 return "unknown command: " + words[0];
         }
+    }
+
+    /// <summary>One frame, and one more after a scene load so that the new scene has started.</summary>
+    static void Frame()
+    {
+        int loads = Engine.SceneLoads;
+        Engine.Frame();
+        if (Engine.SceneLoads != loads) Engine.Frame();
     }
 
     static bool UnderCanvas(Transform t)

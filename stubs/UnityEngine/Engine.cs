@@ -27,6 +27,8 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
+        /// <summary>How many scenes have been loaded.</summary>
+        public static int SceneLoads;
 
         internal class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
@@ -35,7 +37,9 @@ namespace UnityEngine
         /// <summary>Destroys everything and resets time, input and settings, as at a fresh start.</summary>
         public static void Reset()
         {
-            objects.Clear(); keep.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); Errors.Clear();
+            keep.Clear();
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); Errors.Clear();
             pendingScene = -1; QuitRequested = false; loading = false;
             Time.Reset(); Input.Clear(); PlayerPrefs.DeleteAll(); AudioListener.pause = false;
             Application.loadedLevel = 0; Application.platform = RuntimePlatform.WindowsPlayer;
@@ -47,6 +51,7 @@ namespace UnityEngine
             foreach (var g in objects.ToList())
                 if (g.transform.parent == null && !keep.Contains(g)) DestroyNow(g);
             Application.loadedLevel = buildIndex;
+            SceneLoads++;
             loading = true;
             int first = objects.Count;
             try { scenes[buildIndex](); }
