@@ -142,7 +142,7 @@ public class TPSController : MonoBehaviour,IKillable
     {
         CharStates state = GetSate(id);
 
-        if (state.stateId != string.Empty)
+        if (!string.IsNullOrEmpty(state.stateId))
         {
             currentState = state;
             activeStateID = currentState.stateId;

@@ -40,6 +40,7 @@ namespace FENRARA
 
 		void Start()
 		{
+			_instance = this;
 			states.Init();
 			nav = GetComponent<NavMeshAgent>();
 			nav.stoppingDistance = stoppingDistance;

@@ -502,8 +502,9 @@ namespace FENRARA
 
         void Init_WeaponManager()
         {
-            // Passed by ref so the new runtime weapon lands in weaponManager.mainWeapon.
+            // Passed by ref so each new runtime weapon lands in its weaponManager field.
             CreateRuntimeWeapon(weaponManager.mainWeaponId, ref weaponManager.mainWeapon);
+            CreateRuntimeWeapon(weaponManager.secondaryWeaponID, ref weaponManager.secondaryWeapon);
             EquipRuntimeWeapon(weaponManager.mainWeapon);
         }
 
@@ -625,7 +626,7 @@ namespace FENRARA
     public class WeaponManager
     {
         public string mainWeaponId;		//Name Of the current weapon (if it has)
-        public string secondaryWeaponID;	//Not beeing used since we only have one weapon on this demo
+        public string secondaryWeaponID;	//Created hidden beside the main weapon, equipped by SwitchSecondaryWeapon
         public RunTimeWeapons mainWeapon;
         public RunTimeWeapons secondaryWeapon;
         /// <summary>
