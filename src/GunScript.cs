@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The range enemy's gun: a hit-scan shot along its forward that damages an IDamageable, no more
-/// often than once per fireRate seconds.
+/// The range enemy's gun: a hit-scan shot from chest height along its forward that damages an
+/// IDamageable, no more often than once per fireRate seconds.
 /// </summary>
 public class GunScript : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class GunScript : MonoBehaviour
             return;
         nextFire = Time.time + fireRate;
 
-        Ray ray = new Ray(transform.position, transform.forward);
+        Ray ray = new Ray(transform.position + Vector3.up, transform.forward);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, range))
         {

@@ -97,7 +97,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
+        public bool loop, playOnAwake = true;
         public float pitch = 1;
         public bool playing;
         public AudioClip lastOneShot;
@@ -105,7 +105,8 @@ namespace UnityEngine
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-        internal override void OnEnabledChanged() { if (!enabled) playing = false; }
+        /// <summary>Disabling stops it; enabling or activating plays its clip when playOnAwake.</summary>
+        internal override void OnEnabledChanged() { playing = enabled && playOnAwake && clip != null; }
 
         /// <summary>As the engine does: a temporary "One shot audio" object plays the clip there.</summary>
         public static void PlayClipAtPoint(AudioClip c, Vector3 position)

@@ -138,6 +138,7 @@ namespace UnityEngine
         internal static void ActivationChanged(GameObject g, bool nowActive)
         {
             if (loading) return;
+            foreach (var a in g.components.OfType<AudioSource>()) if (nowActive && a.enabled) a.OnEnabledChanged();
             foreach (var c in g.components.OfType<MonoBehaviour>().ToList())
             {
                 if (nowActive) Wake(c);

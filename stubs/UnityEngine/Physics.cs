@@ -237,8 +237,8 @@ namespace UnityEngine
 
 namespace UnityEngine.AI
 {
-    /// <summary>Moves its transform toward the destination in a straight line at speed, stopping at
-    /// stoppingDistance, its height that of the destination plus baseOffset.</summary>
+    /// <summary>Moves its transform toward the destination in a straight line at speed, stopping once
+    /// within stoppingDistance, its height that of the destination plus baseOffset.</summary>
     public class NavMeshAgent : Behaviour, IEngineTicked
     {
         public float speed = 3.5f, stoppingDistance, baseOffset;
@@ -262,7 +262,7 @@ namespace UnityEngine.AI
             if (dist > stoppingDistance)
             {
                 desiredVelocity = to / dist * speed;
-                pos += to / dist * Math.Min(speed * deltaTime, dist - stoppingDistance);
+                pos += to / dist * Math.Min(speed * deltaTime, dist);
             }
             pos.y = _destination.y + baseOffset;
             transform.position = pos;
