@@ -154,7 +154,7 @@ public class GameplayTests
         Assert.True(Robot.states.isDead);
         Assert.Null(gun.parent);
         Assert.NotNull(gun.GetComponent<Rigidbody>());
-        Assert.Equal("Death", Robot.anim.GetCurrentAnimatorStateInfo(0).IsName("Death") ? "Death" : "");
+        Assert.True(Robot.anim.GetCurrentAnimatorStateInfo(0).IsName("Death"));
         Game.Do("wait 2.1");
         Assert.True(Game.Active("LevelFailed"));
     }

@@ -207,10 +207,7 @@ namespace UnityEngine
 
     public class Canvas : Behaviour { }
 
-    public class CanvasGroup : Component
-    {
-        public float alpha = 1;
-    }
+    public class CanvasGroup : Component { }
 }
 
 namespace UnityEngine.UI

@@ -110,7 +110,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message found by name at any access level, with or without its argument.</summary>
-        public static void Send(MonoBehaviour b, string message, params object[] args)
+        internal static void Send(MonoBehaviour b, string message, params object[] args)
         {
             var m = Find(b.GetType(), message, args.Length);
             if (m == null && args.Length > 0) { m = Find(b.GetType(), message, 0); args = new object[0]; }
@@ -216,12 +216,6 @@ namespace UnityEngine
 
         internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
         {
-            if (original is ScriptableObject)
-            {
-                var so = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, so, new Dictionary<Object, Object>(), true);
-                return (T)so;
-            }
             GameObject source = (original as Component)?.gameObject ?? original as GameObject;
             var map = new Dictionary<Object, Object>();
             bool wasLoading = loading;

@@ -9,14 +9,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, fixedTime, unscaledTime;
+        public static float time, deltaTime, fixedTime;
         public static float timeScale = 1, fixedDeltaTime = 0.02f;
-        public static int frameCount;
-        internal static void Reset() { time = deltaTime = fixedTime = unscaledTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = fixedTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
         internal static void BeginFrame()
         {
-            frameCount++;
-            unscaledTime += 1 / 60f;
             deltaTime = timeScale / 60f;
             time += deltaTime;
         }
@@ -70,7 +67,6 @@ namespace UnityEngine
         public static void Log(object message) => sink(message?.ToString());
         public static void LogError(object message) { Engine.Errors.Add(message?.ToString()); sink("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Gizmos

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public class Collision
@@ -95,7 +94,6 @@ namespace UnityEngine
     /// <summary>Its world pose is its own transform's; rays and triggers ignore it.</summary>
     public class WheelCollider : Collider
     {
-        public float radius = 0.5f;
         public void GetWorldPose(out Vector3 pos, out Quaternion quat) { pos = transform.position; quat = transform.rotation; }
     }
 
