@@ -179,6 +179,8 @@ public class FlowTests
         Assert.Equal(100, health.CurrentHealth);
         Assert.False(health.isDead);
         Assert.Equal(string.Empty, GameManager.Instance.GameStatus);
+        Game.Do("click Menu");
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     [Fact]
