@@ -84,8 +84,8 @@ namespace UnityEngine
         void IEngineTicked.Tick(float deltaTime)
         {
             normalizedTime += deltaTime;
-            foreach (var b in gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (b.awoken && b.enabled) { Engine.Send(b, "OnAnimatorMove"); Engine.Send(b, "OnAnimatorIK", 0); }
+            Engine.SendToObject(gameObject, "OnAnimatorMove");
+            Engine.SendToObject(gameObject, "OnAnimatorIK", 0);
         }
     }
 

@@ -116,8 +116,18 @@ namespace UnityEngine
             if (m == null && args.Length > 0) { m = Find(b.GetType(), message, 0); args = new object[0]; }
             if (m == null) return;
             try { m.Invoke(b, args); }
-            catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
+            catch (TargetInvocationException e) { LogException(e.InnerException); }
         }
+
+        /// <summary>Sends a message to every awake, enabled behaviour on an active object.</summary>
+        internal static void SendToObject(GameObject g, string message, params object[] args)
+        {
+            foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
+                if (b.awoken && b.enabled && g.activeInHierarchy) Send(b, message, args);
+        }
+
+        /// <summary>As the engine does, an exception in a script is logged and the frame goes on.</summary>
+        static void LogException(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 
         static MethodInfo Find(Type type, string name, int argc)
         {
@@ -159,7 +169,7 @@ namespace UnityEngine
             if (Time.time < c.waitUntil) return;
             bool more;
             try { more = c.routine.MoveNext(); }
-            catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); more = false; }
+            catch (Exception e) { LogException(e); more = false; }
             if (!more) { coroutines.Remove(c); return; }
             if (c.routine.Current is WaitForSeconds w) c.waitUntil = Time.time + w.seconds;
         }

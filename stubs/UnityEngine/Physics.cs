@@ -226,9 +226,7 @@ namespace UnityEngine
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
-            foreach (var g in targets)
-                foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-                    if (b.awoken && b.enabled && g.activeInHierarchy) Engine.Send(b, message, other);
+            foreach (var g in targets) Engine.SendToObject(g, message, other);
         }
     }
 }
