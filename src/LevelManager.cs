@@ -59,12 +59,14 @@ public class LevelManager : SingletonPattern<LevelManager>{
 
 	void onRewardedVideoAdShown()
 	{
-		// A rewarded revive adds 120 s, unfreezes time and clears the loss status. OnLevelCheck
-		// then runs again before listeners are told.
+		// A rewarded revive adds 120 s, unfreezes time, clears the loss status and, on a timed
+		// level, starts the countdown that OnLevelStatus stopped. OnLevelCheck then runs again
+		// before listeners are told.
 		LevelTime += 120;
 		Time.timeScale = 1;
 		Game_Elements.LevelFailed.SetActive (false);
 		GameManager.Instance.GameStatus = string.Empty;
+		if(isTimerEnabled) InvokeRepeating ("GameTimer", 0, 1);
 		OnLevelCheck ();
 		OnRevive ();
 		Debug.Log("Sample: onRewardedVideoAdShown called");

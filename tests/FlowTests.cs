@@ -165,7 +165,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void Revive_by_rewarded_video_gives_120_seconds_and_full_health()
+    public void Revive_by_rewarded_video_gives_120_counted_seconds_and_full_health()
     {
         Game.Play();
         var health = Game.Get<Health>("Player");
@@ -173,12 +173,17 @@ public class FlowTests
         Game.Do("wait 2.1");
         float left = Level.LevelTime;
         Game.Do("click Revive");
-        Assert.Equal(left + 120, Level.LevelTime);
+        Assert.Equal(left + 119, Level.LevelTime);   // 120 added, and the restarted countdown ticks at once
         Assert.False(Game.Active("LevelFailed"));
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(100, health.CurrentHealth);
         Assert.False(health.isDead);
         Assert.Equal(string.Empty, GameManager.Instance.GameStatus);
+        Game.Do("wait 1");
+        Assert.Equal(string.Format("{0:00}:{1:00}", (int)(left + 118) / 60, (int)(left + 118) % 60), Text("TimerText"));
+        Level.LevelTime = 2;
+        Game.Do("wait 4.5");
+        Assert.True(Game.Active("LevelFailed"));
         Game.Do("click Menu");
         Assert.Equal(1, Application.loadedLevel);
     }
