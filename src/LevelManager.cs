@@ -341,6 +341,7 @@ public class LevelManager : SingletonPattern<LevelManager>{
 	}
 
 	public void OnShowLeaderBoard(){
+		Social.ShowLeaderboardUI ();
 
 	}
 	

@@ -74,9 +74,11 @@ public class MainMenu : MonoBehaviour {
 
 	public void RestorePurchases()
 	{
+		PurchaseController.Instance.RestorePurchases ();
 	}
 
 	public void OnShowLeaderBoard()
 	{
+		Social.ShowLeaderboardUI ();
 	}
 }

@@ -22,6 +22,11 @@ public class FlowTests
         Game.Do("click RemoveAds");
         Assert.Contains("Purchase of product 0 was not completed", Game.Log);
         Assert.Equal(0, Preferences.Instance.RemoveAds);
+        Game.Do("click Restore");
+        Assert.Contains("No purchase was restored", Game.Log);
+        Assert.Equal(0, Preferences.Instance.RemoveAds);
+        Game.Do("click Leaderboard");
+        Assert.Contains("Social: nobody is signed in, so no leaderboard is shown", Game.Log);
         Game.Do("click Exit");
         Assert.True(Engine.QuitRequested);
         Game.Do("click Play");
@@ -121,6 +126,8 @@ public class FlowTests
         Assert.Contains("Ads: interstitial 4", Game.Log);
         Game.Do("click Score");
         Assert.DoesNotContain("Update Score Fail", Game.Log);
+        Game.Do("click Leaderboard");
+        Assert.Contains("Social: nobody is signed in, so no leaderboard is shown", Game.Log);
         Assert.Empty(Engine.Errors);
         Game.Do("click Menu");
         Assert.Equal(1, Application.loadedLevel);

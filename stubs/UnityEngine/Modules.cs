@@ -107,12 +107,13 @@ namespace UnityEngine
 
     public interface ILocalUser { bool authenticated { get; } }
 
-    /// <summary>Nobody is signed in; ReportScore answers false.</summary>
+    /// <summary>Nobody is signed in; ReportScore answers false and no leaderboard can be shown.</summary>
     public static class Social
     {
         class LocalUser : ILocalUser { public bool authenticated => false; }
         public static ILocalUser localUser { get; } = new LocalUser();
         public static void ReportScore(long score, string board, Action<bool> callback) => callback(false);
+        public static void ShowLeaderboardUI() => Debug.Log("Social: nobody is signed in, so no leaderboard is shown");
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
