@@ -160,7 +160,7 @@ public class GameplayTests
     }
 
     [Fact]
-    public void Walker_moves_when_grounded_keeps_moving_while_aiming_and_dies()
+    public void Walker_moves_when_grounded_moves_slower_while_aiming_and_dies()
     {
         Game.Play(3);
         var walker = Game.Find("Walker").transform;
@@ -172,10 +172,13 @@ public class GameplayTests
         Game.Do("press Fire2");
         Assert.True(Character.Instance.aiming);
         Assert.True(Game.Active("Crosshair"));
-        Assert.Equal("Normal", tps.activeStateID);
+        Assert.Equal("Aiming", tps.activeStateID);
         float aimed = walker.position.z;
         Game.Do("wait 0.5");
         Assert.True(walker.position.z > aimed + 1);
+        Assert.Equal(4, tps.moveSpeed);
+        Game.Do("press Fire2");
+        Assert.Equal("Normal", tps.activeStateID);
         Assert.Equal(9, tps.moveSpeed);
         walker.GetComponent<Health>().TakeDamage(100);
         Assert.True(walker.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Death"));
