@@ -209,8 +209,11 @@ public class Patrol : AIRobotCharacter, IKillable
             Destroy(GetComponent<GunScript>());
             GetComponent<Animator>().Play("Death");
             GameObject.Find("DeathSound").GetComponent<AudioSource>().Play();
-            LevelManager.Instance.Objectives--;
-            LevelManager.Instance.OnLevelCheck();
+            if (isObjective)
+            {
+                LevelManager.Instance.Objectives--;
+                LevelManager.Instance.OnLevelCheck();
+            }
             Debug.LogError("hideeee");
 
             Destroy(gameObject, 5);
@@ -224,7 +227,7 @@ public class Patrol : AIRobotCharacter, IKillable
     public void OnTriggerEnter(Collider Collide)
     {
         // Weapons whose parent is tagged Enemy are ignored, so enemies do not damage each other.
-        if (Collide.tag == "Weapon" && Collide.transform.parent.tag != "Enemy" && health >= 0)
+        if (Collide.tag == "Weapon" && Collide.transform.parent.tag != "Enemy" && health > 0)
         {
             OnHit();
         }

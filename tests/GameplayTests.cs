@@ -273,6 +273,17 @@ public class GameplayTests
         Assert.Null(patrol.GetComponent<Patrol>());
         Game.Do("wait 5");
         Assert.False(patrol);
+
+        Game.Play(2);
+        BecomeRobot();
+        var bystander = Game.Get<Patrol>("Patrol");
+        var gun = Robot.weaponManager.curWeapon.wHook.GetComponent<Collider>();
+        bystander.isObjective = false;
+        bystander.OnTriggerEnter(gun);
+        Assert.Equal(2, Level.Objectives);    // only an objective counts
+        bystander.isObjective = true;
+        bystander.OnTriggerEnter(gun);        // a second weapon in the same physics step finds it dead
+        Assert.Equal(2, Level.Objectives);
     }
 
     [Fact]
