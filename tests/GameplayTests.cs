@@ -287,15 +287,22 @@ public class GameplayTests
     }
 
     [Fact]
-    public void Shooter_closes_in_fires_and_falls_as_a_ragdoll_dropping_its_weapon()
+    public void Shooter_closes_in_fires_stops_out_of_range_and_falls_as_a_ragdoll_dropping_its_weapon()
     {
         Game.Play(2);
         var shooter = Game.Get<EnemyAIController>("Shooter");
-        Game.Find("Truck").transform.position = new Vector3(170, 0, 55);
-        Game.Do("wait 4");
-        Assert.True(Vector3.Distance(shooter.transform.position, new Vector3(170, 0, 55)) < 7);
+        var truck = Game.Find("Truck").transform;
+        truck.position = new Vector3(180, 0, 52);
+        Game.Do("wait 1");
+        Assert.Equal(1, shooter.states.inp.vertical, 1);    // it walks ahead, facing its way
+        Game.Do("wait 3");
+        Assert.True(Vector3.Distance(shooter.transform.position, truck.position) < 7);
         Assert.True(shooter.states.states.isShooting);
         Assert.True(Character.Instance.myHealth.CurrentHealth < 100);
+        truck.position = new Vector3(180, 0, 90);
+        Game.Do("wait 0.1");
+        Assert.False(shooter.states.states.isShooting);    // out of range it stops
+        Assert.Equal(0, shooter.states.inp.moveAmount);
         var gun = shooter.states.weaponManager.curWeapon.wHook.transform;
         shooter.GetComponent<Health>().TakeDamage(50);
         Assert.False(shooter.states.anim.enabled);
@@ -305,6 +312,13 @@ public class GameplayTests
         Assert.True(Game.Get<ParticleSystem>("DeathEffect").isPlaying);
         Game.Do("wait 1");
         Assert.True(gun.position.y < 1.4f);
+
+        Game.Play(2);
+        shooter = Game.Get<EnemyAIController>("Shooter");
+        Assert.Null(shooter.deathEffectt);                 // it takes its death effect 0.5 s in
+        gun = shooter.states.weaponManager.curWeapon.wHook.transform;
+        shooter.GetComponent<Health>().TakeDamage(50);
+        Assert.Null(gun.parent);
     }
 
     [Fact]

@@ -93,8 +93,7 @@ namespace FENRARA
 			delta = Time.deltaTime;
 			states.Tick (delta);
 
-			// Outside attackRange no new input is written, so the previous inp values stay as they
-			// were.
+			// Outside attackRange the move input is cleared and the enemy stops aiming and firing.
 			if (target && distance <= attackRange) {
 				nav.SetDestination (target.position);
 				Vector3 dir = nav.desiredVelocity.normalized;
@@ -116,12 +115,15 @@ namespace FENRARA
 					// world right.
 					states.inp.aimPosition = target.position + Vector3.up * value+Vector3.right*value1;
 				}
+			} else {
+				states.inp.moveAmount = 0;
+				states.states.isAiming = states.states.isShooting = false;
 			}
 		}
 
 		void ConvertInput()
 		{
-			Vector3 localDir = transform.TransformDirection (nav.desiredVelocity.normalized);
+			Vector3 localDir = transform.InverseTransformDirection (nav.desiredVelocity.normalized);
 			states.inp.horizontal = localDir.x;
 			states.inp.vertical =  localDir.z;
 			// The sum of the absolute components is capped at 1. For example, 0.6 and 0.8 give
@@ -150,11 +152,11 @@ namespace FENRARA
 			if (OnEnemyDeath != null) {
 				OnEnemyDeath ();
 			}
-			if (!canFly &&  deathEffectt.isPlaying) {
+			if (!canFly && deathEffectt != null && deathEffectt.isPlaying) {
 				deathEffectt.Stop ();
 			}
 
-			deathEffectt.Play ();
+			if (deathEffectt != null) deathEffectt.Play ();
 
 			// The weapon is detached and gets a Rigidbody with upward velocity and spin, plus a
 			// collider on its mesh, so it drops as a loose prop.
