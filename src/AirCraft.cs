@@ -37,7 +37,7 @@ public class AirCraft : MonoBehaviour, IKillable
     {
         CameraManager.singelton.holdCamera = false;
         Character.Instance.crossHiar.gameObject.SetActive(true);
-        StopCoroutine(RestoreHealth());
+        StopAllCoroutines();
     }
 
     System.Collections.IEnumerator RestoreHealth()

@@ -209,7 +209,9 @@ public class GameplayTests
         aircraft.GetComponent<Health>().TakeDamage(100);
         Assert.False(aircraft.GetComponent<AirCraft>().enabled);
         Assert.False(CameraManager.singelton.holdCamera);
+        float dead = health.CurrentHealth;
         Game.Do("wait 2.1");
+        Assert.Equal(dead, health.CurrentHealth);    // the refill stops with the aircraft
         Assert.True(Game.Active("LevelFailed"));
     }
 
