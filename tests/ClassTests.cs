@@ -161,7 +161,7 @@ public class ClassTests
     }
 
     [Fact]
-    public void Change_state_bool_sets_the_bool_on_entry_and_flips_on_exit()
+    public void Change_state_bool_sets_the_bool_on_entry_and_resets_it_on_exit()
     {
         Game.Menu();
         var controller = new RuntimeAnimatorController();
@@ -176,8 +176,9 @@ public class ClassTests
         animator.Play("Land");
         Assert.False(animator.GetBool("canMove"));
         animator.Play("Idle");
-        animator.Play("Land");
         Assert.True(animator.GetBool("canMove"));
+        animator.Play("Land");
+        Assert.False(animator.GetBool("canMove"));
     }
 
     [Fact]

@@ -11,8 +11,8 @@ namespace FENRARA
 		public bool resetOnExit;
 
 		/// <summary>
-		/// Sets the animator bool on entry. With resetOnExit, the stored value flips before the
-		/// next entry.
+		/// Sets the animator bool on entry. With resetOnExit, it is set back to the opposite value
+		/// on exit.
 		/// </summary>
 		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
@@ -23,7 +23,7 @@ namespace FENRARA
 		{
 			if (this.resetOnExit)
 			{
-				this.state = !this.state;
+				animator.SetBool(this.stateName, !this.state);
 			}
 		}
 	}
