@@ -25,7 +25,7 @@ public class VolumtericLightMesh : MonoBehaviour
 
     Mesh BuildMesh()
     {
-        _mesh = new Mesh();
+        if (_mesh == null) _mesh = new Mesh();
 
         // Half-width at the far end. spotAngle 90 and range 10 give tan(45°)*10 = 10.
         float size = Mathf.Tan(_light.spotAngle * Mathf.Deg2Rad * 0.5f) * _light.range;
@@ -56,7 +56,7 @@ public class VolumtericLightMesh : MonoBehaviour
 
     void Update()
     {
-        // Rebuilt every frame so range, angle and colour changes show at once.
+        // The one mesh is refilled every frame so range, angle and colour changes show at once.
         _mesh = BuildMesh();
 
         filter.mesh = _mesh;

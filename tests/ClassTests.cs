@@ -110,6 +110,8 @@ public class ClassTests
         Assert.Equal(0, mesh.colors[2].a);
         Assert.Equal(12, mesh.triangles.Length);
         Assert.Equal(LightType.Spot, light.type);
+        Game.Do("wait 0.1");
+        Assert.Same(mesh, Game.Get<MeshFilter>("DepotLight").mesh);    // refilled, not made anew
     }
 
     [Fact]
