@@ -239,7 +239,8 @@ public class Character : MonoBehaviour
     System.Collections.IEnumerator WaitToFinishAnimation()
     {
         // Waits until the transformation clip has played through once before restoring the real
-        // controller and UI.
+        // controller and UI. The first frame lets the cross-fade take effect before it is read.
+        yield return null;
         while (bikeAimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
         {
             yield return null;
