@@ -33,8 +33,9 @@ public class MyBike : MonoBehaviour
         Vector3 forwardDir = camForward * forward;
         Vector3 turnAmount = turn * camRight * Time.deltaTime;
 
-        // Acceleration mode ignores the bike's mass.
-        bikeRigibody.AddForce(transform.forward * forward * speed, ForceMode.Acceleration);
+        // Acceleration mode ignores the bike's mass. Scaled by the frame's share of a physics step,
+        // so it accelerates by speed per second whatever the frame rate.
+        bikeRigibody.AddForce(transform.forward * forward * speed * Time.deltaTime / Time.fixedDeltaTime, ForceMode.Acceleration);
 
         float streer = turn * steerAmount * Time.deltaTime;
         // Turn scales with sqrMagnitude / speed, so a stopped bike does not turn. E.g. at 10 m/s

@@ -208,8 +208,9 @@ public class TPSController : MonoBehaviour,IKillable
         moveVec = moveVec.normalized * moveSpeed;
 
 
-        // Applied every frame without deltaTime. Grounded drag of 10 is what holds the speed down.
-        playerRigidbody.AddForce(moveVec, ForceMode.VelocityChange); ;
+        // Scaled by the frame's share of a physics step, so each step adds moveSpeed whatever the
+        // frame rate. Grounded drag of 10 is what holds the speed down.
+        playerRigidbody.AddForce(moveVec * Time.deltaTime / Time.fixedDeltaTime, ForceMode.VelocityChange); ;
 
 
         // 1 while moving, 0 when idle, since a zero vector normalizes to zero.
@@ -314,8 +315,8 @@ public class TPSController : MonoBehaviour,IKillable
         Character.Instance.canAttack = grounded;
         if (!grounded)
         {
-            // An extra 0.3 downward speed is added each frame while airborne.
-            playerRigidbody.velocity += (-Vector3.up) * 0.3f;
+            // While airborne an extra 0.3 downward speed is added per physics step of frame time.
+            playerRigidbody.velocity += (-Vector3.up) * 0.3f * Time.deltaTime / Time.fixedDeltaTime;
         }
 
 
