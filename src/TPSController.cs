@@ -196,10 +196,11 @@ public class TPSController : MonoBehaviour,IKillable
 
         Vector3 moveVec = new Vector3();
         Vector3 camForward = Vector3.Scale(cam.transform.up, new Vector3(1, 0, 1));
-        // Replaces the line above. With y zeroed the length shrinks when the camera pitches, but
-        // only direction matters after normalizing.
+        // Replaces the line above. With y zeroed the length shrinks when the camera pitches, so it
+        // is normalized to weigh the same as camRight.
         camForward = cam.transform.TransformDirection(Vector3.forward);
         camForward.y = 0;
+        camForward.Normalize();
         Vector3 camRight = cam.transform.right;
         moveVec = horizontal * camRight + vertical * camForward;
         moveVector = moveVec;
