@@ -20,8 +20,8 @@ public class RandomPosition : MonoBehaviour
 	/// </summary>
 	private void ApplyRandomPosition()
 	{
-		Vector3 a = UnityEngine.Random.insideUnitCircle * this.radius;
-		a.y = 0f;
+		Vector2 circle = UnityEngine.Random.insideUnitCircle * this.radius;
+		Vector3 a = new Vector3(circle.x, 0f, circle.y);
 		this.pos = a + base.transform.position;
 	}
 
