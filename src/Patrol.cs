@@ -254,6 +254,9 @@ public class Patrol : AIRobotCharacter, IKillable
             LevelManager.Instance.OnLevelCheck();
         }
         GetComponent<Animator>().CrossFade("Death", 0.0f);
+        // The engine still sends triggers to a disabled script, so a weapon touching the body
+        // finds no health left to take.
+        health = 0;
         // Destroying the agent stops navigation so the body stays where it died.
         Destroy(agent);
         this.enabled = false;

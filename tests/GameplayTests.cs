@@ -284,6 +284,8 @@ public class GameplayTests
         Game.Play(2);
         Game.Get<Health>("Patrol").TakeDamage(100);
         Assert.Equal(2, Level.Objectives);
+        Game.Get<Patrol>("Patrol").OnTriggerEnter(Game.Get<Collider>("RiflePrefab"));    // the engine tells a disabled script too
+        Assert.Equal(2, Level.Objectives);
         Assert.False(Game.Active("Bips"));
         Assert.True(Game.Get<ParticleSystem>("PatrolBlast").isPlaying);
         Assert.True(Game.Get<AudioSource>("TargetNeutralized").isPlaying);
