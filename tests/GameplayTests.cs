@@ -18,14 +18,13 @@ public class GameplayTests
     }
 
     /// <summary>What changes in one game second at 60 and at 120 frames a second (half time scale).</summary>
-    static float[] AtTwoFrameRates(int level, string hold, System.Action setup, System.Func<float> measure)
+    static float[] AtTwoFrameRates(int level, System.Action setup, System.Func<float> measure)
     {
         var changes = new float[2];
         for (int i = 0; i < 2; i++)
         {
             Game.Play(level);
             setup();
-            Game.Do(hold);
             Time.timeScale = 1f / (i + 1);
             float before = measure();
             Game.Do($"wait {i + 1}");
@@ -56,7 +55,7 @@ public class GameplayTests
         Game.Do("wait 0.1");
         Assert.Equal(180, (truck.eulerAngles.z + 180) % 360, 2);
 
-        var driven = AtTwoFrameRates(1, "hold Vertical 1", () => { }, () => Game.Find("Truck").transform.position.z);
+        var driven = AtTwoFrameRates(1, () => Game.Do("hold Vertical 1"), () => Game.Find("Truck").transform.position.z);
         Assert.InRange(driven[1] / driven[0], 0.95f, 1.05f);    // the same at any frame rate
     }
 
@@ -204,9 +203,9 @@ public class GameplayTests
         Assert.True(walker.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Death"));
         Assert.Equal("Loose", GameManager.Instance.GameStatus);
 
-        var walked = AtTwoFrameRates(3, "hold Vertical 1", () => { }, () => Game.Find("Walker").transform.position.z);
+        var walked = AtTwoFrameRates(3, () => Game.Do("hold Vertical 1"), () => Game.Find("Walker").transform.position.z);
         Assert.InRange(walked[1] / walked[0], 0.95f, 1.05f);    // the same at any frame rate
-        var fallen = AtTwoFrameRates(3, "wait 0", () => Game.Find("Walker").transform.position += Vector3.up * 50, () => Game.Find("Walker").transform.position.y);
+        var fallen = AtTwoFrameRates(3, () => Game.Find("Walker").transform.position += Vector3.up * 50, () => Game.Find("Walker").transform.position.y);
         Assert.InRange(fallen[1] / fallen[0], 0.95f, 1.05f);
     }
 
