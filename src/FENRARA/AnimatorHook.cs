@@ -90,11 +90,11 @@ namespace FENRARA
 
 		private void HandleShoulderRotation()
 		{
-			Vector3 vector = this.states.inp.aimPosition - this.aimPivot.position;
-			Quaternion b = Quaternion.LookRotation(vector);
+			Vector3 aimDirection = this.states.inp.aimPosition - this.aimPivot.position;
+			Quaternion targetRotation = Quaternion.LookRotation(aimDirection);
 			// Factor delta*15 means that at 60 fps about a quarter of the remaining turn happens
 			// each frame.
-			this.aimPivot.transform.rotation = Quaternion.Slerp(this.aimPivot.rotation, b, this.states.delta * 15f);
+			this.aimPivot.transform.rotation = Quaternion.Slerp(this.aimPivot.rotation, targetRotation, this.states.delta * 15f);
 		}
 
 		/// <summary>
@@ -120,10 +120,10 @@ namespace FENRARA
 		/// </summary>
 		private void HandleWeights()
 		{
-			float num = 0f;
+			float mainHandWeight = 0f;
 			if (this.states.states.isAiming)
 			{
-				num = 1f;
+				mainHandWeight = 1f;
 				this.b_weight = 1f;
 			}
 			else
@@ -132,43 +132,43 @@ namespace FENRARA
 			}
 			if (this.disable_m_hand)
 			{
-				num = 0f;
+				mainHandWeight = 0f;
 			}
-			float num2 = 0f;
+			float otherHandWeight = 0f;
 			if (this.states.states.isAiming)
 			{
-				num2 = 1f;
+				otherHandWeight = 1f;
 			}
 			else
 			{
-				num2 = 0f;
+				otherHandWeight = 0f;
 			}
 			if (this.disable_o_hand)
 			{
-				num2 = 0f;
+				otherHandWeight = 0f;
 			}
-			float num3 = 1f;
+			float feetWeight = 1f;
 			if (this.states.inp.moveAmount > 0.05f)
 			{
-				num3 = 0f;
+				feetWeight = 0f;
 			}
-			float num4 = 0f;
-			Vector3 from = this.states.inp.aimPosition - this.aimPivot.transform.position;
-			float num5 = Vector3.Angle(this.states.transform.forward, from);
-			if (num5 < 80f)
+			float lookWeight = 0f;
+			Vector3 aimDirection = this.states.inp.aimPosition - this.aimPivot.transform.position;
+			float aimAngle = Vector3.Angle(this.states.transform.forward, aimDirection);
+			if (aimAngle < 80f)
 			{
-				num4 = 1f;
+				lookWeight = 1f;
 			}
-			if (num5 > 90f)
+			if (aimAngle > 90f)
 			{
-				num = 0f;
+				mainHandWeight = 0f;
 			}
 			// Look weight eases at rate 3 and the others at 9, e.g. at 60 fps that is 0.05 versus
 			// 0.15 of the gap per frame.
-			this.l_weight = Mathf.Lerp(this.l_weight, num4, this.states.delta * 3f);
-			this.o_h_weight = Mathf.Lerp(this.o_h_weight, num2, this.states.delta * 9f);
-			this.m_h_weight = Mathf.Lerp(this.m_h_weight, num, this.states.delta * 9f);
-			this.f_weight = Mathf.Lerp(this.f_weight, num3, this.states.delta * 9f);
+			this.l_weight = Mathf.Lerp(this.l_weight, lookWeight, this.states.delta * 3f);
+			this.o_h_weight = Mathf.Lerp(this.o_h_weight, otherHandWeight, this.states.delta * 9f);
+			this.m_h_weight = Mathf.Lerp(this.m_h_weight, mainHandWeight, this.states.delta * 9f);
+			this.f_weight = Mathf.Lerp(this.f_weight, feetWeight, this.states.delta * 9f);
 		}
 
 		/// <summary>
@@ -247,12 +247,11 @@ namespace FENRARA
 		{
 			if (this.recoilInit)
 			{
-				float b = 5f;
-				b = this.curWeapon.weaponActual.recoilSpeed;
+				float recoilEnd = this.curWeapon.weaponActual.recoilSpeed;
 				this.recoilT += this.states.delta * 5f;
-				if (this.recoilT > b)
+				if (this.recoilT > recoilEnd)
 				{
-					this.recoilT = b;
+					this.recoilT = recoilEnd;
 					this.recoilInit = false;
 				}
 				this.offsetPosition = Vector3.forward * this.curWeapon.weaponActual.recoilZ.Evaluate(this.recoilT);
