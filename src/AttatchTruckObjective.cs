@@ -36,7 +36,7 @@ public class AttatchTruckObjective : QuestObjective
 
 	public override void CheckProgress()
 	{
-		BravoBex.SingletonPattern<LevelManager>.Instance.Game_Elements.objectivesText.text = this.Description;
+		LevelManager.Instance.Game_Elements.objectivesText.text = this.Description;
 		base.CheckProgress();
 	}
 }

@@ -22,8 +22,8 @@ public class OilDeliveryObjective : QuestObjective
 		{
 			this.currentAmount += Time.deltaTime;
 		}
-		BravoBex.SingletonPattern<LevelManager>.Instance.Game_Elements.pumpSlider.value = this.currentAmount;
-		BravoBex.SingletonPattern<LevelManager>.Instance.Game_Elements.pumpSlider.gameObject.SetActive(this.atPoint);
+		LevelManager.Instance.Game_Elements.pumpSlider.value = this.currentAmount;
+		LevelManager.Instance.Game_Elements.pumpSlider.gameObject.SetActive(this.atPoint);
 		if (this.currentAmount >= this.collectionAmount)
 		{
 			this.isComplete = true;
@@ -55,7 +55,7 @@ public class OilDeliveryObjective : QuestObjective
 			}
 			else
 			{
-				BravoBex.SingletonPattern<LevelManager>.Instance.ShowInstruction("You Left The Trailer Behind");
+				LevelManager.Instance.ShowInstruction("You Left The Trailer Behind");
 			}
 		}
 	}

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class RandomPosition : MonoBehaviour
@@ -20,7 +19,7 @@ public class RandomPosition : MonoBehaviour
 	/// </summary>
 	private void ApplyRandomPosition()
 	{
-		Vector2 circle = UnityEngine.Random.insideUnitCircle * this.radius;
+		Vector2 circle = Random.insideUnitCircle * this.radius;
 		Vector3 a = new Vector3(circle.x, 0f, circle.y);
 		this.pos = a + base.transform.position;
 	}

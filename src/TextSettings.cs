@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +13,7 @@ public class TextSettings : MonoBehaviour
 	/// </summary>
 	public void ApplyGlobalFont()
 	{
-		this.textsInTHeScene = UnityEngine.Object.FindObjectsOfType<Text>();
+		this.textsInTHeScene = FindObjectsOfType<Text>();
 		for (int i = 0; i < this.textsInTHeScene.Length; i++)
 		{
 			this.textsInTHeScene[i].font = this.globalFontStyle;

@@ -25,7 +25,7 @@ public class TransformObjective : QuestObjective
 
 	public override void CheckProgress()
 	{
-		BravoBex.SingletonPattern<LevelManager>.Instance.Game_Elements.objectivesText.text = this.Description;
+		LevelManager.Instance.Game_Elements.objectivesText.text = this.Description;
 		base.CheckProgress();
 	}
 }

@@ -1,5 +1,5 @@
-using System;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 namespace FENRARA
 {
@@ -40,7 +40,7 @@ namespace FENRARA
 			{
 				if (InputHadler._instance == null)
 				{
-					InputHadler._instance = UnityEngine.Object.FindObjectOfType<InputHadler>();
+					InputHadler._instance = FindObjectOfType<InputHadler>();
 				}
 				return InputHadler._instance;
 			}
@@ -94,20 +94,20 @@ namespace FENRARA
 		private void GetInput_Update()
 		{
 			// Aim, crouch (on Jump) and fly toggle on press, while fire and run are held.
-			if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Fire2"))
+			if (CrossPlatformInputManager.GetButtonDown("Fire2"))
 			{
 				this.aimInput = !this.aimInput;
 			}
-			this.fireInput = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButton("Fire1");
-			if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Jump"))
+			this.fireInput = CrossPlatformInputManager.GetButton("Fire1");
+			if (CrossPlatformInputManager.GetButtonDown("Jump"))
 			{
 				this.crouchInput = !this.crouchInput;
 			}
-			if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Fly"))
+			if (CrossPlatformInputManager.GetButtonDown("Fly"))
 			{
 				this.flyInput = !this.flyInput;
 			}
-			this.runInput = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButton("Fire3");
+			this.runInput = CrossPlatformInputManager.GetButton("Fire3");
 		}
 
 		private void UpdateStates_Update()
@@ -156,13 +156,13 @@ namespace FENRARA
 			this.states.anim.SetLayerWeight(1, 0f);
 			this.states.anim.CrossFade("Death", 0f);
 			GameManager.Instance.GameStatus = "Loose";
-			BravoBex.SingletonPattern<LevelManager>.Instance.OnLevelCheck();
+			LevelManager.Instance.OnLevelCheck();
 		}
 
 		private void GetInput_Fixed()
 		{
-			this.horizontal = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal");
-			this.vertical = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical");
+			this.horizontal = CrossPlatformInputManager.GetAxis("Horizontal");
+			this.vertical = CrossPlatformInputManager.GetAxis("Vertical");
 		}
 
 		private void UpdateStates_Fixed()

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace QuestSystem
@@ -12,7 +11,7 @@ namespace QuestSystem
 
 		private void Awake()
 		{
-			this.player = UnityEngine.Object.FindObjectOfType<Character>();
+			this.player = FindObjectOfType<Character>();
 		}
 
 		public override void UpdateProgress()
@@ -39,7 +38,7 @@ namespace QuestSystem
 		public bool Compare(Vector3 loc, Vector3 playerPos)
 		{
 			float num = Vector3.Distance(loc, playerPos);
-			BravoBex.SingletonPattern<LevelManager>.Instance.Game_Elements.PragressText.text = "Get to Location\n  Distance \n" + num + " M";
+			LevelManager.Instance.Game_Elements.PragressText.text = "Get to Location\n  Distance \n" + num + " M";
 			return num <= 5f;
 		}
 
