@@ -44,12 +44,12 @@ public class OilDeliveryObjective : QuestObjective
 	{
 		if (other.CompareTag(Statics.player))
 		{
-			Hook componentInParent = other.GetComponentInParent<Hook>();
-			if (componentInParent == null)
+			Hook hook = other.GetComponentInParent<Hook>();
+			if (hook == null)
 			{
 				return;
 			}
-			if (componentInParent.attatched)
+			if (hook.attatched)
 			{
 				this.atPoint = true;
 			}

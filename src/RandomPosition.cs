@@ -20,8 +20,8 @@ public class RandomPosition : MonoBehaviour
 	private void ApplyRandomPosition()
 	{
 		Vector2 circle = Random.insideUnitCircle * this.radius;
-		Vector3 a = new Vector3(circle.x, 0f, circle.y);
-		this.pos = a + base.transform.position;
+		Vector3 offset = new Vector3(circle.x, 0f, circle.y);
+		this.pos = offset + base.transform.position;
 	}
 
 	private void OnDrawGizmos()

@@ -14,7 +14,7 @@ public class TransformObjective : QuestObjective
 	/// Any transform event completes the objective. The string is ignored and completion is never
 	/// cleared here.
 	/// </summary>
-	private void OnTransformed(string ss)
+	private void OnTransformed(string id)
 	{
 		this.isComplete = true;
 	}

@@ -103,14 +103,14 @@ namespace FENRARA
 
 				ConvertInput ();
 
-				Vector3 t1 = (target.position - transform.position);
+				Vector3 toTarget = (target.position - transform.position);
 				// Aim and fire start inside stoppingDistance + 1. For example, a stopping distance
 				// of 3 means shooting begins at 4 units.
-				states.states.isAiming = t1.magnitude <= nav.stoppingDistance + 1;
+				states.states.isAiming = toTarget.magnitude <= nav.stoppingDistance + 1;
 				states.states.isShooting = states.states.isAiming;
 
 				if (states.states.isAiming) {
-					states.inp.rotateDirection = t1;
+					states.inp.rotateDirection = toTarget;
 					// Offsets the aim point from the target's pivot: value up and value1 along
 					// world right.
 					states.inp.aimPosition = target.position + Vector3.up * value+Vector3.right*value1;
@@ -160,14 +160,14 @@ namespace FENRARA
 
 			// The weapon is detached and gets a Rigidbody with upward velocity and spin, plus a
 			// collider on its mesh, so it drops as a loose prop.
-			Transform w1 = states.weaponManager.curWeapon.wHook.transform;
-			if (w1 != null) {
-				w1.parent = null;
-				Rigidbody wr1 = w1.gameObject.AddComponent<Rigidbody> ();
-				wr1.angularVelocity = w1.transform.right * 20;
-				wr1.velocity = Vector3.up;
-				w1.gameObject.GetComponent<WeaponHook> ().laserPoint.gameObject.SetActive (false);
-				w1.GetComponentInChildren<MeshRenderer> ().gameObject.AddComponent<BoxCollider> ();
+			Transform weapon = states.weaponManager.curWeapon.wHook.transform;
+			if (weapon != null) {
+				weapon.parent = null;
+				Rigidbody weaponBody = weapon.gameObject.AddComponent<Rigidbody> ();
+				weaponBody.angularVelocity = weapon.transform.right * 20;
+				weaponBody.velocity = Vector3.up;
+				weapon.gameObject.GetComponent<WeaponHook> ().laserPoint.gameObject.SetActive (false);
+				weapon.GetComponentInChildren<MeshRenderer> ().gameObject.AddComponent<BoxCollider> ();
 			}
 
 		}

@@ -171,16 +171,16 @@ namespace FENRARA
 			this.states.inp.vertical = this.vertical;
 			// Sum of absolute axes clamped to 0..1, e.g. 0.7 and 0.7 give 1.
 			this.states.inp.moveAmount = Mathf.Clamp01(Mathf.Abs(this.horizontal) + Mathf.Abs(this.vertical));
-			Vector3 vector = Vector3.zero;
+			Vector3 moveDirection = Vector3.zero;
 			if (this.camHolder != null)
 			{
-				vector = this.camHolder.transform.forward * this.vertical;
-				vector += this.camHolder.transform.right * this.horizontal;
-				vector.y = 0f;
+				moveDirection = this.camHolder.transform.forward * this.vertical;
+				moveDirection += this.camHolder.transform.right * this.horizontal;
+				moveDirection.y = 0f;
 			}
 			// Flattening and then normalizing keeps diagonals no faster. Zero input stays zero.
-			vector.Normalize();
-			this.states.inp.moveDirection = vector;
+			moveDirection.Normalize();
+			this.states.inp.moveDirection = moveDirection;
 			this.states.inp.rotateDirection = this.camHolder.transform.forward;
 		}
 

@@ -37,9 +37,9 @@ namespace QuestSystem
 		/// </summary>
 		public bool Compare(Vector3 loc, Vector3 playerPos)
 		{
-			float num = Vector3.Distance(loc, playerPos);
-			LevelManager.Instance.Game_Elements.PragressText.text = "Get to Location\n  Distance \n" + num + " M";
-			return num <= 5f;
+			float distance = Vector3.Distance(loc, playerPos);
+			LevelManager.Instance.Game_Elements.PragressText.text = "Get to Location\n  Distance \n" + distance + " M";
+			return distance <= 5f;
 		}
 
 		public override string ToString()
