@@ -50,7 +50,6 @@ public class EffectsManager : MonoBehaviour
 
     ParticleSystem CreateEffect(ParticleSystem effect)
     {
-        ParticleSystem effectClone = Instantiate(effect) as ParticleSystem;
-        return effectClone;
+        return Instantiate(effect);
     }
 }

@@ -91,6 +91,5 @@ public class QuestObjective : MonoBehaviour, QuestSystem.IQuestObjective
 	{
 		yield return new WaitForSeconds(5f);
 		base.gameObject.SetActive(false);
-		yield break;
 	}
 }
