@@ -64,7 +64,7 @@ public class Health : MonoBehaviour, IDamageable
 	private void Die()
 	{
 		this.isDead = true;
-		IKillable killable = base.GetComponentInChildren<IKillable>();
+		IKillable killable = GetComponentInChildren<IKillable>();
 		killable.Die();
 	}
 }

@@ -27,7 +27,7 @@ public class OilDeliveryObjective : QuestObjective
 		if (this.currentAmount >= this.collectionAmount)
 		{
 			this.isComplete = true;
-			base.GetComponent<bl_MiniMapItem>().DestroyItem(true);
+			GetComponent<bl_MiniMapItem>().DestroyItem(true);
 		}
 		else
 		{

@@ -68,7 +68,7 @@ public class QuestObjective : MonoBehaviour, QuestSystem.IQuestObjective
 	/// </summary>
 	private void Start()
 	{
-		this.quest = base.GetComponentInParent<QuestSystem.Quest>();
+		this.quest = GetComponentInParent<QuestSystem.Quest>();
 	}
 
 	public virtual void UpdateProgress()
@@ -83,13 +83,13 @@ public class QuestObjective : MonoBehaviour, QuestSystem.IQuestObjective
 	{
 		if (this.isComplete)
 		{
-			base.StartCoroutine(this.ActiveFalse());
+			StartCoroutine(this.ActiveFalse());
 		}
 	}
 
 	private IEnumerator ActiveFalse()
 	{
 		yield return new WaitForSeconds(5f);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

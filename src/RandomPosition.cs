@@ -10,7 +10,7 @@ public class RandomPosition : MonoBehaviour
 
 	private void Start()
 	{
-		base.InvokeRepeating("ApplyRandomPosition", 1f, 1f);
+		InvokeRepeating("ApplyRandomPosition", 1f, 1f);
 	}
 
 	/// <summary>
@@ -21,13 +21,13 @@ public class RandomPosition : MonoBehaviour
 	{
 		Vector2 circle = Random.insideUnitCircle * this.radius;
 		Vector3 offset = new Vector3(circle.x, 0f, circle.y);
-		this.pos = offset + base.transform.position;
+		this.pos = offset + transform.position;
 	}
 
 	private void OnDrawGizmos()
 	{
 		Gizmos.DrawWireSphere(this.pos, 1f);
-		Gizmos.DrawWireMesh(this.meshDraw, base.transform.position, Quaternion.identity, Vector3.one * 10f);
-		Gizmos.DrawLine(base.transform.position, this.pos);
+		Gizmos.DrawWireMesh(this.meshDraw, transform.position, Quaternion.identity, Vector3.one * 10f);
+		Gizmos.DrawLine(transform.position, this.pos);
 	}
 }
