@@ -154,7 +154,7 @@ public class ClassTests
         Assert.Equal(30, runtime.curAmmo);
         Assert.Equal(60, runtime.curCarrying);
         runtime.modelInstance = new GameObject("Gun");
-        resources.runTime.RutimeWeapon(runtime);
+        resources.runTime.RemoveRunTimeWeapon(runtime);
         Engine.Frame();
         Assert.Empty(resources.runTime.runtime_weapons);
         Assert.True(runtime.modelInstance == null);

@@ -31,7 +31,7 @@ namespace FENRARA
         /// <summary>
         /// Destroys the spawned model and drops the weapon from the list.
         /// </summary>
-        public void RutimeWeapon(RunTimeWeapons rw)
+        public void RemoveRunTimeWeapon(RunTimeWeapons rw)
         {
             if (rw.modelInstance)
                 Destroy(rw.modelInstance);
