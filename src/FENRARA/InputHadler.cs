@@ -38,11 +38,11 @@ namespace FENRARA
 		{
 			get
 			{
-				if (InputHadler._instance == null)
+				if (_instance == null)
 				{
-					InputHadler._instance = FindObjectOfType<InputHadler>();
+					_instance = FindObjectOfType<InputHadler>();
 				}
-				return InputHadler._instance;
+				return _instance;
 			}
 		}
 
